@@ -1,0 +1,12 @@
+using TMPro;
+using UnityEngine;
+
+/// <summary>
+/// Declares no members, so it adds no behaviour of its own.
+/// </summary>
+public class TutorialGameplay : MonoBehaviour
+{
+
+   
+
+}
