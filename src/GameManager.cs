@@ -50,7 +50,7 @@ public class GameManager : MonoBehaviour
         // is already open.
         if(coins < 0 && !globalUI.loanScreen.activeSelf)
         {
-            if(totalLiabilities < GameObject.FindGameObjectWithTag("LiabilityManager").GetComponent<liabilitiesManager>().loanLimit)
+            if(totalLiabilitiesCount < GameObject.FindGameObjectWithTag("LiabilityManager").GetComponent<liabilitiesManager>().loanLimit)
             {
                 globalUI.loanScreen.SetActive(true);
                 GameObject warning = Instantiate(Resources.Load("Warning"), globalUI.loanScreen.transform) as GameObject;

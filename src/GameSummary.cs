@@ -19,7 +19,7 @@ public class GameSummary : MonoBehaviour
     public GameObject summaryDisplay;
     public GameObject networthDisplay;
 
-    public graphManager lineManager;
+    public assetGraph lineManager;
     public GameObject netButton;
 
     private void Start()
@@ -82,7 +82,7 @@ public class GameSummary : MonoBehaviour
     public void NetGraph()
     {
         // The graph gets the live array, so rounds not yet played show as 0.
-        lineManager.NWs = summary["Networth"];
+        lineManager.vals = summary["Networth"];
         networthDisplay.SetActive(true);
         lineManager.StartGraph();
         lineManager.gameObject.SetActive(true);

@@ -280,6 +280,7 @@ public class assetManager : MonoBehaviour
     {
         foreach (assetObj obj in myAssets)
         {
+            obj.gainLoss = 0;
         }  
     }
 

@@ -3,20 +3,6 @@ using UnityEngine;
 using TMPro;
 using Firebase.Firestore;
 
-//Class object as container for information from Firebase
-public class scenarioLoader : MonoBehaviour
-{  //Derived from "scenario" in Firebase - always low case
-    public int scenario_rounds;
-
-    //Level of scenario - has a scale
-    public int scenario_level;
-
-    public int round_inflow_fixed;
-    public int round_outflow_weekly;
-    public int round_outflow_monthly;
-}
-
-
 //Retrieve information from Firebase and add to scenario select screen
 public class firebase : MonoBehaviour
 {

@@ -65,6 +65,7 @@ public class liabilitiesManager : MonoBehaviour
         {
             firstSavedOpen = true;
             loanCount = GameObject.FindGameObjectWithTag("GameSummary").GetComponent<SummaryData>().getLoanCount();
+            gm.totalLiabilitiesCount = loanCount;
         }
 
         foreach (liabilityObj a in scenario.allLiabilities)

@@ -15,6 +15,7 @@ public class scenarioButton : MonoBehaviour
     }
 
     public void sceneBtnSelected(){
+        GameObject.FindGameObjectWithTag("ScenarioLoader").GetComponent<scenarioLoader>().pickScenario(int.Parse(scenNum.text));
         // Loads a fixed scene index, so the build scene order has to keep index 5 on the target
         // scene.
         SceneManager.LoadScene(5);

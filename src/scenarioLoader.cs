@@ -62,6 +62,9 @@ public class scenarioLoader : MonoBehaviour
     }
 
     public void pickScenario(int n){
+        // The Firebase query ends after Start, so its flag is read again when a scenario is picked.
+        if(setupDB != null) useFirebase = setupDB.useFirebase;
+        if(useFirebase) DontDestroyOnLoad(gameObject);
         // This must match the name SummaryData writes, "/Scenario" + number + "History.json", or
         // saves are not detected.
         scenarioFileName= "/Scenario"+ n + "History.json";
