@@ -95,7 +95,7 @@ public class JobTests : GameTest
         Assert.Equal((1, 30, 20), (Asset("Bond").amountOwned, Gm.coins, Gm.currentAssets));
         Play("Stocks_buy assetSelected", "plusDynamic OnPointerDown", "wait 0.4", "plusDynamic OnPointerUp", "AssetManager confirmBuySell", "AssetManager confirmed");
         Assert.Equal(2, Asset("Stocks").roundBuySell);
-        Assert.Equal(1, Assets.aGraph.vals.Length);
+        Assert.Single(Assets.aGraph.vals);
         Assert.Contains("AssetLine line of 1 points", Screen());
         Play("AssetManager togglePage", "Stocks assetSelected", "AssetManager countIncrease true", "AssetManager countIncrease true",
             "AssetManager countIncrease true", "AssetManager confirmBuySell", "AssetManager confirmed");
