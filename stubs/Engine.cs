@@ -125,12 +125,6 @@ namespace UnityEngine
                     roots.Remove(g);
                     Kill(g);
                 }
-                else if (o is Component c)
-                {
-                    c.gameObject.components.Remove(c);
-                    all.Remove(c);
-                    c.destroyed = true;
-                }
             }
             destroyQueue.Clear();
             if (pendingScene is int index)
