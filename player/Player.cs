@@ -89,7 +89,8 @@ public static class Player
         }
         string[] target = words[0].Split('#');
         int k = target.Length > 1 ? int.Parse(target[1]) : 1;
-        GameObject g = Engine.Active().Where(o => o.name == target[0]).ElementAtOrDefault(k - 1);
+        // A button that shows an object reaches it while it is hidden.
+        GameObject g = Engine.Active(words[1] == "SetActive").Where(o => o.name == target[0]).ElementAtOrDefault(k - 1);
         if (g == null)
         {
             Console.WriteLine("no active object named " + words[0]);

@@ -40,14 +40,14 @@ namespace UnityEngine
             return !g.destroyed && roots.Contains(g);
         }
 
-        /// <summary>Every active object of the scene, parents before children, in the order they were built.</summary>
-        public static IEnumerable<GameObject> Active()
+        /// <summary>Every active object of the scene (with hidden ones too if asked), parents before children, in the order they were built.</summary>
+        public static IEnumerable<GameObject> Active(bool hidden = false)
         {
             var stack = new Stack<GameObject>(roots.AsEnumerable().Reverse());
             while (stack.Count > 0)
             {
                 GameObject g = stack.Pop();
-                if (!g.activeSelf || g.destroyed) continue;
+                if ((!g.activeSelf && !hidden) || g.destroyed) continue;
                 yield return g;
                 for (int i = g.transform.children.Count - 1; i >= 0; i--) stack.Push(g.transform.children[i].gameObject);
             }

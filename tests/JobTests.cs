@@ -216,8 +216,10 @@ public class JobTests : GameTest
         Play("UIManager setReturnGraph true", "UIManager gotIt");
         Assert.True(Assets.aGraph.graphOn);
         Assert.Contains("tint trigger fadeOut", Screen());
-        Play("UIManager gotIt", "GameManager HomeBtn", "Tutorial roundPopup");
-        Assert.All(Gm.globalUI.menus, m => Assert.False(m.activeSelf));
+        Play("UIManager gotIt", "inflowsMenu SetActive true");
+        Assert.NotNull(Shown("inflowsMenu"));
+        Play("GameManager HomeBtn", "Tutorial roundPopup");
+        Assert.Null(Shown("inflowsMenu"));
         Assert.Equal("Round 1: collect your income and pay your weekly expense.\n\nWeekly: 15", Shown("Tutorial").GetComponent<textPopups>().roundDialog.text);
     }
 }
