@@ -160,6 +160,8 @@ public class outflows : MonoBehaviour
             if (recall == "weekly"){
                 WeeklySpend();
             } else if (recall == "monthly"){
+                // The rerun finishes the attempt that the player already confirmed.
+                payAgain = true;
                 MonthlySpend(recallM);
             } else if (recall == "emergency"){
                 EmergencySpend();

@@ -40,11 +40,14 @@ public class assetGraph : MonoBehaviour
         maxNum.text = max.ToString();
         halfMaxNum.text = (max / 2).ToString();
         
+        // The connectors of an earlier graph go, so they do not pile up under this one.
+        if (connectors != null) foreach (Transform c in connectors) Destroy(c.gameObject);
         connectors = new Transform[vals.Length];
         for (int i = 0; i < connectors.Length; i++) {
             Debug.Log(screenMult);
-            // A value equal to max sits 2 units above the -3.07 baseline, half max 1 unit.
-            Vector3 pos = new Vector3(screenMult*((((float)i / 5.5f) - 2.25f)), (((float)vals[i]) / ((float)((float)max / 2))) - 3.07f, 0);
+            // A value equal to max sits 2 units above the -3.07 baseline, half max 1 unit; with a
+            // max of 0 every point sits on the baseline.
+            Vector3 pos = new Vector3(screenMult*((((float)i / 5.5f) - 2.25f)), (max == 0 ? 0 : ((float)vals[i]) / ((float)((float)max / 2))) - 3.07f, 0);
             connectors[i] = Instantiate(connector, pos, Quaternion.identity, transform);
         }
         SetUpLine(connectors);

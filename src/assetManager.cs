@@ -382,10 +382,10 @@ public class assetManager : MonoBehaviour
             //set graph
             //Initialize graph
             assetGraph aGT = GameObject.Find("AssetLine").GetComponent<assetGraph>();
-            // The graph shows only rounds played so far; roundVals must have at least roundCounter
-            // entries, or the copy throws.
-            aGT.vals = new int[round.roundCounter];
-            for (int i = 0; i < round.roundCounter; i++)
+            // The graph shows only rounds played so far, up to the last scripted value; later
+            // random-walk values are not kept.
+            aGT.vals = new int[Mathf.Min(round.roundCounter, selectedAsset.roundVals.Length)];
+            for (int i = 0; i < aGT.vals.Length; i++)
             {
                 aGT.vals[i] = selectedAsset.roundVals[i];
             }

@@ -22,8 +22,8 @@ public class firebase : MonoBehaviour
     //Scroll View
     public Transform scrollView;
 
-    //Bool for easier checking
-    public bool useFirebase = false;
+    //Bool for easier checking; volatile, as the query's thread sets it after filling scenarios
+    public volatile bool useFirebase = false;
 
     int w;
     int h;
@@ -76,7 +76,13 @@ public class firebase : MonoBehaviour
         //Stores in async
         query.GetSnapshotAsync().ContinueWith((task) =>
         {
-            // ContinueWith runs off Unity's main thread; task.Result throws if the query failed.
+            // ContinueWith runs off Unity's main thread; a failed query is logged and leaves the
+            // built-in scenarios.
+            if (task.IsFaulted)
+            {
+                Debug.Log("Scenarios not loaded: " + task.Exception.GetBaseException().Message);
+                return;
+            }
             QuerySnapshot querySnapshot = task.Result;
             scenarios = new scenarioLoader[querySnapshot.Count];
 
@@ -91,7 +97,7 @@ public class firebase : MonoBehaviour
                 scenarios[counter].scenario_rounds = documentSnapshot.GetValue<int>("scenario_rounds");
 
                 //These options aren't always set in all scenarios.  Check if they exist before assigning.  Set to standard rule if they are not included in scenario
-                if (documentSnapshot.GetValue<List<System.Object>>("round_inflow_fixed").Count > 0)
+                if (documentSnapshot.ContainsField("round_inflow_fixed") && documentSnapshot.GetValue<List<System.Object>>("round_inflow_fixed").Count > 0)
                 {
                     scenarios[counter].round_inflow_fixed = int.Parse(documentSnapshot.GetValue<List<System.Object>>("round_inflow_fixed")[0].ToString());
                 }
@@ -100,7 +106,7 @@ public class firebase : MonoBehaviour
                     scenarios[counter].round_inflow_fixed = 30;
                 }
 
-                if (documentSnapshot.GetValue<List<System.Object>>("round_outflow_weekly").Count > 0)
+                if (documentSnapshot.ContainsField("round_outflow_weekly") && documentSnapshot.GetValue<List<System.Object>>("round_outflow_weekly").Count > 0)
                 {
                     scenarios[counter].round_outflow_weekly = int.Parse(documentSnapshot.GetValue<List<System.Object>>("round_outflow_weekly")[0].ToString());
 
@@ -110,7 +116,7 @@ public class firebase : MonoBehaviour
                     scenarios[counter].round_outflow_weekly = 20;
                 }
 
-                if (documentSnapshot.GetValue<List<System.Object>>("round_outflow_monthly").Count > 0)
+                if (documentSnapshot.ContainsField("round_outflow_monthly") && documentSnapshot.GetValue<List<System.Object>>("round_outflow_monthly").Count > 0)
                 {
                     scenarios[counter].round_outflow_monthly = int.Parse(documentSnapshot.GetValue<List<System.Object>>("round_outflow_monthly")[0].ToString());
                 }
@@ -122,9 +128,8 @@ public class firebase : MonoBehaviour
             }
 
             Debug.Log("Scenarios loaded: " + querySnapshot.Count);
-            // Reads index 0 before the length is checked, so with no results this throws before
-            // useFirebase is set.
-            Debug.Log("Scenarios 1: " + scenarios[0].round_inflow_fixed);
+            if(scenarios.Length != 0)
+                Debug.Log("Scenarios 1: " + scenarios[0].round_inflow_fixed);
 
             if(scenarios.Length != 0)
                 useFirebase = true;

@@ -55,15 +55,12 @@ public class inflows : MonoBehaviour
         updateMoneys();
     }
 
-    /// <summary>
-    /// Unlike the other inflows this does not call updateMoneys, so the top bar is not refreshed
-    /// here.
-    /// </summary>
     public void ActiveVariableIncome()
     {
         gm.coins = gm.coins + scenario.activeVariableIncome;
         round.inflow = round.inflow + scenario.activeVariableIncome;
         globalUI.moneyChange.gameObject.GetComponent<TextMeshProUGUI>().text = "+" + scenario.activeVariableIncome;
+        updateMoneys();
     }
 
     public void PassiveFixedIncome()

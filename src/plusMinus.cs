@@ -15,13 +15,13 @@ public class plusminus : MonoBehaviour, IPointerDownHandler, IPointerUpHandler
 
     /// <summary>
     /// Fires once on press, then about every quarter second, because cool restarts at the cooldown
-    /// only after it drops below zero.
+    /// each time it runs down to zero.
     /// </summary>
     private void Update()
     {
         if (isPressed)
         {
-            if(cool < 0.0f){
+            if(cool <= 0.0f){
                 cool = cooldown;
                 cooled = true;
             } else {

@@ -61,6 +61,9 @@ public class roundManager : MonoBehaviour
                     globalUI.roundText.text = "Round " + roundCounter.ToString();
                     if(roundCounter > 1){
                         prevCash = history.getCoins();
+                        prevNet = history.getNetWorths();
+                        previousAssets = history.getAssets();
+                        previousLiabilities = history.getLiabils();
                         gm.coins = history.getCoins();
                         gm.cash = history.getCoins();
                         gm.currentAssets = history.getAssets();
@@ -70,14 +73,14 @@ public class roundManager : MonoBehaviour
 
                         history.UpdateSummaries();
                         // Asset value is recalculated at this round's prices. Dynamic assets use
-                        // roundVals[roundCounter - 1], so each roundVals array needs at least
-                        // totalRounds entries.
+                        // roundVals[roundCounter - 1], or their current value past the scripted
+                        // rounds.
                         if(roundCounter <= scenario.totalRounds){
                             int tally = 0;
                             int totalAssetCount = history.getOwnedAssetCount();
                             for(int i = 0; i < totalAssetCount; i++){
                                 if(scenario.allAssets[i].assetType == "Dynamic"){
-                                    tally += (history.getAssetCountAtPos(i) * scenario.allAssets[i].roundVals[roundCounter - 1]);
+                                    tally += (history.getAssetCountAtPos(i) * (roundCounter - 1 < scenario.allAssets[i].roundVals.Length ? scenario.allAssets[i].roundVals[roundCounter - 1] : scenario.allAssets[i].assetValue));
                                 } else {
                                     tally += (history.getAssetCountAtPos(i) * scenario.allAssets[i].assetValue);
                                 }

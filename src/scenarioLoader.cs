@@ -68,6 +68,7 @@ public class scenarioLoader : MonoBehaviour
         // This must match the name SummaryData writes, "/Scenario" + number + "History.json", or
         // saves are not detected.
         scenarioFileName= "/Scenario"+ n + "History.json";
+        useLocalSave = false;
 
         if(System.IO.File.Exists(Application.persistentDataPath + scenarioFileName)){
            //LOAD FROM LOCAL

@@ -68,6 +68,8 @@ namespace Firebase.Firestore
 
         internal DocumentSnapshot(JsonElement data) => this.data = data;
 
+        public bool ContainsField(string field) => data.TryGetProperty(field, out _);
+
         /// <summary>int and List&lt;object&gt; (a JSON array); a field the document lacks throws.</summary>
         public T GetValue<T>(string field)
         {

@@ -236,6 +236,7 @@ namespace UnityEngine
         public static float Round(float f) => MathF.Round(f);
         public static int RoundToInt(float f) => (int)MathF.Round(f);
         public static int CeilToInt(float f) => (int)MathF.Ceiling(f);
+        public static int Min(int a, int b) => Math.Min(a, b);
     }
 
     public static class Random

@@ -237,5 +237,18 @@ public class FirebaseJobTests : GameTest
         Play("ScenarioButton(Clone)#2 sceneBtnSelected");
         Assert.Equal((1, 8, 70, 25, 35), (Data.scenarioNum, Data.totalRounds, Data.fixedIncome, Data.weekly, Data.monthly));
         Assert.NotNull(Shown("Tutorial"));
+
+        // Level 2 has 14 rounds, more than the 12 scripted prices: a save from round 12 resumes and graphs.
+        Play("GameManager restart", "wait 1.2", "ScenarioButton(Clone)#3 sceneBtnSelected");
+        PlainRound();
+        var saved = JsonUtility.FromJson<HistoryData>(File.ReadAllText(SavePath(2)));
+        saved.totalRounds = 12;
+        saved.coinHist = saved.assetsHist = saved.liabilitiesHist = saved.netInHist = saved.netWorthHist = Enumerable.Repeat(50, 12).ToList();
+        saved.ownedAssets[2] = 1;
+        File.WriteAllText(SavePath(2), JsonUtility.ToJson(saved));
+        Play("GameManager restart", "wait 1.2", "ScenarioButton(Clone)#3 sceneBtnSelected");
+        Assert.Equal((13, Data.allAssets[2].assetValue), (Round.roundCounter, Gm.currentAssets));
+        Play("Stocks_buy assetSelected");
+        Assert.Equal(12, Assets.aGraph.vals.Length);
     }
 }

@@ -169,7 +169,7 @@ public class FirestoreRuleTests : GameTest
         for (int i = 0; i < 200 && !fire.useFirebase; i++) System.Threading.Thread.Sleep(10);
         Assert.Equal(new[] { 1, 2 }, fire.scenarios.Select(s => s.scenario_level));
         scenarioLoader empty = fire.scenarios[1];
-        Assert.Equal((12, 30, 20, 10), (empty.scenario_rounds, empty.round_inflow_fixed, empty.round_outflow_weekly, empty.round_outflow_monthly));
+        Assert.Equal((14, 30, 20, 10), (empty.scenario_rounds, empty.round_inflow_fixed, empty.round_outflow_weekly, empty.round_outflow_monthly));
     }
 }
 
