@@ -128,11 +128,10 @@ public class firebase : MonoBehaviour
             }
 
             Debug.Log("Scenarios loaded: " + querySnapshot.Count);
-            if(scenarios.Length != 0)
+            if(scenarios.Length != 0){
                 Debug.Log("Scenarios 1: " + scenarios[0].round_inflow_fixed);
-
-            if(scenarios.Length != 0)
                 useFirebase = true;
+            }
        });
 
     }
