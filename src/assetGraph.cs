@@ -26,7 +26,7 @@ public class assetGraph : MonoBehaviour
 
 
     public void StartGraph() {
-        screenMult = (float)Screen.width/(float)Screen.height *1.7777777777777777f;
+        screenMult = (float)Screen.width/Screen.height *1.7777777777777777f;
         max = 0;
         foreach (int i in vals) {
             if(i > max) {
@@ -47,7 +47,7 @@ public class assetGraph : MonoBehaviour
             Debug.Log(screenMult);
             // A value equal to max sits 2 units above the -3.07 baseline, half max 1 unit; with a
             // max of 0 every point sits on the baseline.
-            Vector3 pos = new Vector3(screenMult*((((float)i / 5.5f) - 2.25f)), (max == 0 ? 0 : ((float)vals[i]) / ((float)((float)max / 2))) - 3.07f, 0);
+            Vector3 pos = new Vector3(screenMult*(((i / 5.5f) - 2.25f)), (max == 0 ? 0 : vals[i] / ((float)max / 2)) - 3.07f, 0);
             connectors[i] = Instantiate(connector, pos, Quaternion.identity, transform);
         }
         SetUpLine(connectors);

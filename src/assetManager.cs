@@ -342,7 +342,7 @@ public class assetManager : MonoBehaviour
             if(selectedAsset.roundBuySell > 0){
                 selectedTotalInvested = selectedAsset.totalInvested + (selectedAsset.roundBuySell * selectedAsset.assetValue);
             } else{
-                selectedTotalInvested = selectedAsset.totalInvested +(selectedAsset.roundBuySell * selectedAsset.averageInvested());;
+                selectedTotalInvested = selectedAsset.totalInvested +(selectedAsset.roundBuySell * selectedAsset.averageInvested());
             }
             // Round to two decimal places, e.g. 12.345 becomes 1234.5, which rounds to 1234
             // (Mathf.Round rounds halves to even), giving 12.34.

@@ -100,8 +100,8 @@ public class liabilitiesManager : MonoBehaviour
             // Interest is balance * creditInterest / creditLimit, rounded, e.g. 400 owed with
             // interest 50 and limit 1000 adds 20. It is added to totalLiabilities before the
             // balance changes so both get the same amount.
-            gm.totalLiabilities = gm.totalLiabilities + (Mathf.RoundToInt(((float)myCreditCard.liabilityOwnedAmount * (float)creditInterest) / (float)creditLimit));
-            myCreditCard.liabilityOwnedAmount = myCreditCard.liabilityOwnedAmount + (Mathf.RoundToInt(((float)myCreditCard.liabilityOwnedAmount * (float)creditInterest) / (float)creditLimit));
+            gm.totalLiabilities = gm.totalLiabilities + (Mathf.RoundToInt(((float)myCreditCard.liabilityOwnedAmount * creditInterest) / creditLimit));
+            myCreditCard.liabilityOwnedAmount = myCreditCard.liabilityOwnedAmount + (Mathf.RoundToInt(((float)myCreditCard.liabilityOwnedAmount * creditInterest) / creditLimit));
             // Called once per round; clears the per-round transaction tally shown on the details
             // page.
             currentCreditTransaction = 0;

@@ -21,7 +21,7 @@ public class loadingAnim : MonoBehaviour
         loading.SetActive(false);
         if(useFire)
         {
-            firebaseScenarios.SetActive(true); ;
+            firebaseScenarios.SetActive(true);
         }
         else
         {
